@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class KitchenDecorPanel : KitchenDragDropControl
+{
+    private void Start()
+    {
+        CanBeDragged = false;
+    }
+
+}
