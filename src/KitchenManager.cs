@@ -97,6 +97,8 @@ public class KitchenManager : MonoBehaviour
         // the first.
         PlayVoice("Letsbake", 0);
         PlayVoice("ChooseCake", 2.7f);
+        SetCookMusicButton();
+        SetDecorMusicButton();
     }
 
     public void PassToDecor()
@@ -178,6 +180,8 @@ public class KitchenManager : MonoBehaviour
         {
             Music.Instance.Mute();
         }
+        SetCookMusicButton();
+        SetDecorMusicButton();
 
         // Stored as "True"/"False" text from bool.ToString.
         PlayerPrefs.SetString("MusicMuted", Music.Instance.muted.ToString());

@@ -36,6 +36,7 @@ public class Music : MonoBehaviour
         else
         {
             Object.DontDestroyOnLoad(gameObject);
+            muted = PlayerPrefs.GetString("MusicMuted") == "True";
             GetComponent<AudioSource>().Play();
         }
     }

@@ -1,0 +1,8 @@
+public static class Enums
+{
+    public enum WearTypes
+    {
+        White,
+        Colored
+    }
+}

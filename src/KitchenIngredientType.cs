@@ -1,0 +1,11 @@
+public enum KitchenIngredientType
+{
+    Apple,
+    Flour,
+    Butter,
+    Sugar,
+    Cheese,
+    Biscuits,
+    Chocolate,
+    Egg
+}
