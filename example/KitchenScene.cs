@@ -107,9 +107,10 @@ public class KitchenScene
         camera.tag = "MainCamera";
         camera.transform.position = new Vector3(0, 0, -10);
         Node("EventSystem", root, null, null, typeof(EventSystem));
-        var music = Node("Music", root, null, null, typeof(AudioSource), typeof(Music));
-        music.GetComponent<AudioSource>().clip = new AudioClip { name = "Theme" };
-        s.Music = music.GetComponent<Music>();
+        var music = new GameObject("Music");
+        music.SetActive(false);
+        music.AddComponent<AudioSource>().clip = new AudioClip { name = "Theme" };
+        s.Music = music.AddComponent<Music>();
 
         var cookGUI = Node("CookGUI", root);
         s.Bowl = Control<KitchenBowl>("Bowl", cookGUI, BowlPosition, new Vector2(200, 200), KitchenDragDropType.Bowl, typeof(BoxCollider), typeof(Animation));
@@ -197,6 +198,7 @@ public class KitchenScene
         manager.ChooseLevelPopup = Popup<KitchenPopup>("ChooseLevelPopup", root);
         decorGUI.SetActive(false);
 
+        music.SetActive(true);
         root.SetActive(true);
         return s;
     }

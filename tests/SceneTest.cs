@@ -16,16 +16,19 @@ public abstract class SceneTest
 {
     protected readonly StringWriter Log = new StringWriter();
 
+    /// <summary>The scripts' static fields as at a fresh start.</summary>
+    static readonly (FieldInfo, object)[] Starting = typeof(KitchenManager).Assembly.GetTypes()
+        .Where(t => !t.IsGenericTypeDefinition)
+        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+        .Where(f => !f.IsLiteral && !f.IsInitOnly)
+        .Select(f => (f, f.GetValue(null))).ToArray();
+
     protected SceneTest()
     {
         Engine.Reset();
-        foreach (var type in typeof(KitchenManager).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+        foreach (var (field, value) in Starting)
         {
-            foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
-            {
-                field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-            }
-            type.TypeInitializer?.Invoke(null, null);
+            field.SetValue(null, value);
         }
         Console.SetOut(Log);
     }

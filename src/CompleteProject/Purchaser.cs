@@ -68,12 +68,17 @@ namespace CompleteProject
         void Start()
         {
             purchase = gameObject.GetComponent<PurchaseCoins>();
-            if (isIOS)
+            if (isIOS && !PRODUCT_NOADS.StartsWith(BundleIdIOS + "."))
             {
                 PRODUCT_2500_COINS = BundleIdIOS + "." + PRODUCT_2500_COINS;
                 PRODUCT_7500_COINS = BundleIdIOS + "." + PRODUCT_7500_COINS;
                 PRODUCT_17500_COINS = BundleIdIOS + "." + PRODUCT_17500_COINS;
                 PRODUCT_50000_COINS = BundleIdIOS + "." + PRODUCT_50000_COINS;
+
+                PRODUCT_100_SUPPLY = BundleIdIOS + "." + PRODUCT_100_SUPPLY;
+                PRODUCT_250_SUPPLY = BundleIdIOS + "." + PRODUCT_250_SUPPLY;
+                PRODUCT_500_SUPPLY = BundleIdIOS + "." + PRODUCT_500_SUPPLY;
+                PRODUCT_1000_SUPPLY = BundleIdIOS + "." + PRODUCT_1000_SUPPLY;
 
                 PRODUCT_NOADS = BundleIdIOS + "." + PRODUCT_NOADS;
                 PRODUCT_NOADSFOREVER = BundleIdIOS + "." + PRODUCT_NOADSFOREVER;
