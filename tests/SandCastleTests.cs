@@ -7,7 +7,7 @@ using Xunit;
 public class SandCastleTests : SceneTest
 {
     GameObject[] phase = new GameObject[3];
-    GameObject bucket, cup, t0, t1, p0, p1, bp, cp, hand, aim;
+    GameObject bucket, cup, tower1, tower2, palisade1, palisade2, bucketPointer, cupPointer, hand, aim;
     int started;
 
     public SandCastleTests()
@@ -23,29 +23,29 @@ public class SandCastleTests : SceneTest
         var cam = Node("Camera", root, typeof(Camera));
         cam.tag = "MainCamera";
         cam.transform.position = new Vector3(0, 0, -10);
-        var ph = Node("Phases", root, typeof(PhaseHandler)).GetComponent<PhaseHandler>();
-        Node("Manager", root, typeof(SandCastlesManager)).GetComponent<SandCastlesManager>().phaseHandler = ph;
+        var handler = Node("Phases", root, typeof(PhaseHandler)).GetComponent<PhaseHandler>();
+        Node("Manager", root, typeof(SandCastlesManager)).GetComponent<SandCastlesManager>().phaseHandler = handler;
         for (int i = 0; i < 3; i++)
         {
             (phase[i] = Node("Phase", root)).SetActive(i == 0);
         }
-        ph.phases = phase;
+        handler.phases = phase;
         bucket = Piece(phase[0], -300, "Untagged", typeof(BucketPlacementController));
         cup = Piece(phase[1], -400, "Untagged", typeof(CupController));
-        t0 = Piece(root, 100, "Tower");
-        t1 = Piece(root, 200, "Tower");
+        tower1 = Piece(root, 100, "Tower");
+        tower2 = Piece(root, 200, "Tower");
         Piece(root, -100, "Sand");
-        p0 = Piece(root, 300, "Palisade");
-        p1 = Piece(root, 400, "Palisade");
-        bp = Node("Pointer", phase[0]);
-        (cp = Node("Pointer", phase[1])).SetActive(false);
+        palisade1 = Piece(root, 300, "Palisade");
+        palisade2 = Piece(root, 400, "Palisade");
+        bucketPointer = Node("Pointer", phase[0]);
+        (cupPointer = Node("Pointer", phase[1])).SetActive(false);
         (hand = Node("Hand", phase[1])).SetActive(false);
         (aim = Node("Target", phase[1])).SetActive(false);
         var e = new UnityEvent();
         e.AddListener(() => started++);
-        Wire(bucket.GetComponent<BucketPlacementController>(), "_onStart", e, "_pointer", bp, "_pointerC", cp, "_towers", Tops(t0, t1));
-        Wire(cup.GetComponent<CupController>(), "_pointer", cp, "_hand", hand, "_onStartDrag", new UnityEvent(),
-            "_onEndDrag", new UnityEvent(), "_palisades", Tops(p0, p1), "_pointers", new[] { aim }.ToList());
+        Wire(bucket.GetComponent<BucketPlacementController>(), "_onStart", e, "_pointer", bucketPointer, "_pointerC", cupPointer, "_towers", Tops(tower1, tower2));
+        Wire(cup.GetComponent<CupController>(), "_pointer", cupPointer, "_hand", hand, "_onStartDrag", new UnityEvent(),
+            "_onEndDrag", new UnityEvent(), "_palisades", Tops(palisade1, palisade2), "_pointers", new[] { aim }.ToList());
         root.SetActive(true);
     }
 
@@ -101,10 +101,10 @@ public class SandCastleTests : SceneTest
         Click();
         Hold(100);
         Assert.Equal(new Vector3(100, 0, 0), bucket.transform.position);
-        Assert.True(!Built(bucket) && started > 0 && !bp.activeSelf);
-        Assert.True(Built(t0) && !Built(t1) && phase[0].activeSelf);
+        Assert.True(!Built(bucket) && started > 0 && !bucketPointer.activeSelf);
+        Assert.True(Built(tower1) && !Built(tower2) && phase[0].activeSelf);
         Hold(200);
-        Assert.True(Built(t1) && phase[1].activeSelf && cp.activeSelf);
+        Assert.True(Built(tower2) && phase[1].activeSelf && cupPointer.activeSelf);
         Assert.False(phase[0].activeSelf || bucket.activeSelf);
     }
 
@@ -116,16 +116,16 @@ public class SandCastleTests : SceneTest
         Hold(200);
         Click();
         Hold(-100);
-        Assert.True(aim.activeSelf && hand.activeSelf && !cp.activeSelf && !Built(cup));
+        Assert.True(aim.activeSelf && hand.activeSelf && !cupPointer.activeSelf && !Built(cup));
         Hold(300);
-        Assert.True(Built(p0) && Built(cup));
+        Assert.True(Built(palisade1) && Built(cup));
         Hold(400);
-        Assert.False(Built(p1));
+        Assert.False(Built(palisade2));
         Click();
         Assert.False(aim.activeSelf);
         Hold(-100);
         Hold(400);
-        Assert.True(Built(p1) && phase[2].activeSelf);
+        Assert.True(Built(palisade2) && phase[2].activeSelf);
         Assert.False(cup.activeSelf || hand.activeSelf || phase[1].activeSelf);
     }
 }
