@@ -148,11 +148,6 @@ namespace UnityEngine
         {
             bools[name] = value;
         }
-
-        public bool GetBool(string name)
-        {
-            return bools.TryGetValue(name, out bool value) && value;
-        }
     }
 
     public class Sprite : Object
