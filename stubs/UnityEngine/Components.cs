@@ -207,7 +207,7 @@ namespace UnityEngine
         {
             hitInfo = new RaycastHit();
             float[] o = { origin.x, origin.y, origin.z }, d = { direction.x, direction.y, direction.z };
-            foreach (var c in Engine.Active().SelectMany(g => g.components.OfType<Collider>()))
+            foreach (var c in Object.FindObjectsOfType<Collider>())
             {
                 Bounds b = c.bounds;
                 float[] min = { b.min.x, b.min.y, b.min.z }, max = { b.max.x, b.max.y, b.max.z };

@@ -78,7 +78,7 @@ namespace UnityEngine.EventSystems
     {
         public static EventSystem current
         {
-            get { return Engine.Active().Select(g => g.GetComponent<EventSystem>()).FirstOrDefault(e => e != null); }
+            get { return FindObjectsOfType<EventSystem>().FirstOrDefault(); }
         }
 
         /// <summary>The active UI objects whose RectTransform holds the point, top-most (last drawn) first.</summary>
