@@ -21,6 +21,7 @@ public class Music : MonoBehaviour
         if (!Duplicate())
         {
             _instance = this;
+            muted = PlayerPrefs.GetString("MusicMuted") == "True";
         }
 
     }
@@ -36,7 +37,6 @@ public class Music : MonoBehaviour
         else
         {
             Object.DontDestroyOnLoad(gameObject);
-            muted = PlayerPrefs.GetString("MusicMuted") == "True";
             GetComponent<AudioSource>().Play();
         }
     }

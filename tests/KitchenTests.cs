@@ -247,6 +247,15 @@ public class KitchenTests : SceneTest
         Assert.False(scene.Music.muted);
         Assert.Equal("False", PlayerPrefs.GetString("MusicMuted"));
         Assert.Equal("MusicOn", manager.DecorMusicButton.overrideSprite.name);
+
+        Engine.Reset();
+        PlayerPrefs.SetString("MusicMuted", "True");
+        KitchenScene.Register(built => scene = built);
+        Application.LoadLevel("Kitchen");
+        Engine.Frame();
+        Engine.Frame();
+        Assert.Equal("MusicOff", scene.Manager.CookMusicButton.sprite.name);
+        Assert.Equal("MusicOff", scene.Manager.DecorMusicButton.sprite.name);
     }
 
     [Fact]
