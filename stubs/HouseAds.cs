@@ -1,6 +1,6 @@
 // Stand-in for the house-ads library's scene switcher and "more games" panel: ads are not rebuilt.
-// SwitchScene loads the scene (with no ad and no loading screen); MoreGamesManager only records and
-// logs that it was asked to show.
+// SwitchScene loads the scene (with no ad and no loading screen); MoreGamesManager only logs that
+// it was asked to show.
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -23,11 +23,8 @@ namespace WelbeVel.HouseAds.Api
 
 public class MoreGamesManager : MonoBehaviour
 {
-    public int timesShown;
-
     public void Show()
     {
-        timesShown++;
         Debug.Log("MoreGamesManager: asked to show more games");
     }
 }

@@ -11,11 +11,16 @@ public class KitchenTests : SceneTest
 
     public KitchenTests()
     {
+        Open();
+        manager = scene.Manager;
+    }
+
+    void Open()
+    {
         KitchenScene.Register(built => scene = built);
         Application.LoadLevel("Kitchen");
         Engine.Frame();
         Engine.Frame();
-        manager = scene.Manager;
     }
 
     static bool Praised()
@@ -250,10 +255,7 @@ public class KitchenTests : SceneTest
 
         Engine.Reset();
         PlayerPrefs.SetString("MusicMuted", "True");
-        KitchenScene.Register(built => scene = built);
-        Application.LoadLevel("Kitchen");
-        Engine.Frame();
-        Engine.Frame();
+        Open();
         Assert.Equal("MusicOff", scene.Manager.CookMusicButton.sprite.name);
         Assert.Equal("MusicOff", scene.Manager.DecorMusicButton.sprite.name);
     }

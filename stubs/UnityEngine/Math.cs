@@ -124,8 +124,7 @@ namespace UnityEngine
 
         public static Color Lerp(Color a, Color b, float t)
         {
-            t = Mathf.Clamp(t, 0, 1);
-            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+            return new Color(Mathf.Lerp(a.r, b.r, t), Mathf.Lerp(a.g, b.g, t), Mathf.Lerp(a.b, b.b, t), Mathf.Lerp(a.a, b.a, t));
         }
 
         public override string ToString()

@@ -50,7 +50,7 @@ namespace UnityEngine
             get { return children.Count; }
         }
 
-        private List<Transform> Siblings
+        internal List<Transform> Siblings
         {
             get { return parent != null ? parent.children : Engine.roots; }
         }
