@@ -56,9 +56,13 @@ public class KitchenMixer : KitchenDragDropControl
 
         base.OnDrag(dragData);
 
-        // The drop is tested on every drag step, so the mix starts as soon as the mixer overlaps
-        // the bowl, without waiting for release.
-        PerformDrop(GetIntersectDropObject());
+        // A ready bowl is tested on every drag step, so the mix starts as soon as the mixer
+        // overlaps it, without waiting for release; any other drop is judged once, on release.
+        KitchenBowl bowl = GetIntersectDropObject() as KitchenBowl;
+        if (CheckMix(bowl))
+        {
+            PerformDrop(bowl);
+        }
     }
 
     /// <summary>

@@ -41,8 +41,7 @@ public class Washer : MonoBehaviour
     private bool whiteWashed;
     private bool coloredWashed;
     /// <summary>
-    /// Once set by a wrong bottle it is never cleared here, so every later wash in this component
-    /// also reports failure.
+    /// Set by a wrong bottle and cleared when the washer is activated for a new session.
     /// </summary>
     private bool failure;
     public float chColor;
@@ -126,9 +125,9 @@ public class Washer : MonoBehaviour
                     WhiteCleanPile.transform.position = transform.position;
                     WhiteCleanPile.gameObject.SetActive(true);
                     WhiteCleanPile.Deactivate();
-                    // Each wash adds another handler that is never removed, so repeated washes of
-                    // the same pile close the door once per added handler.
-                    WhiteCleanPile.OnTransfered += () => { CloseDoor(); };
+                    // Removed first, so repeated washes of the same pile keep a single handler.
+                    WhiteCleanPile.OnTransfered -= CloseDoor;
+                    WhiteCleanPile.OnTransfered += CloseDoor;
                     WhiteCleanPile.ReturnToOrigin();
 
                     if (OnCompleteWhite != null)
@@ -142,7 +141,8 @@ public class Washer : MonoBehaviour
                     ColoredCleanPile.transform.position = transform.position;
                     ColoredCleanPile.gameObject.SetActive(true);
                     ColoredCleanPile.Deactivate();
-                    ColoredCleanPile.OnTransfered += () => { CloseDoor(); };
+                    ColoredCleanPile.OnTransfered -= CloseDoor;
+                    ColoredCleanPile.OnTransfered += CloseDoor;
                     ColoredCleanPile.ReturnToOrigin();
 
                     if (OnCompleteColored != null)
@@ -231,6 +231,7 @@ public class Washer : MonoBehaviour
         gameObject.SetActive(true);
         whiteWashed = false;
         coloredWashed = false;
+        failure = false;
         buse = false;
     }
 

@@ -136,7 +136,8 @@ public class KitchenTests : SceneTest
     public void MixerMixesAFullBowlAndOpensTheOven()
     {
         Fill();
-        Engine.Drag(scene.Mixer.gameObject, KitchenScene.MixerPosition, KitchenScene.BowlPosition);
+        Engine.Drag(scene.Mixer.gameObject, KitchenScene.MixerPosition, KitchenScene.MixerPosition, KitchenScene.BowlPosition);
+        Assert.False(Heard("NegativeFeedback"));
         Assert.StartsWith("CheeseMix", scene.Bowl.MixImage.sprite.name);
         Assert.False(scene.Bowl.IsMixed);
         Engine.Run(2);

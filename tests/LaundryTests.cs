@@ -226,5 +226,12 @@ public class LaundryTests : SceneTest
         Assert.True(washer.DirtyWhite.activeSelf);
         Assert.False(washer.isOpened);
         Assert.Equal(new Vector3(300, -200), washer.WhiteCleanPile.transform.position);
+
+        washer.ActivateWasher();
+        washer.LoadDirtyWear(whites[0]);
+        Pour(whiteBottle);
+        washer.Wash(1);
+        Engine.Run(2);
+        Assert.Equal(new[] { 1, 1 }, new[] { white, failed });
     }
 }
