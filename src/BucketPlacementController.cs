@@ -50,7 +50,8 @@ public class BucketPlacementController : MonoBehaviour
             transform.position = Camera.main.ScreenToWorldPoint(mousePos);
             transform.GetChild(0).gameObject.SetActive(false);
             transform.GetChild(1).gameObject.SetActive(true);
-            _onStart.Invoke();
+            if (Input.GetMouseButtonDown(0))
+                _onStart.Invoke();
             _pointer.SetActive(false);
 
         }

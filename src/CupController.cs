@@ -72,7 +72,8 @@ public class CupController : MonoBehaviour
             Vector3 mousePos = Input.mousePosition;
             mousePos.z = 10;
             transform.position = Camera.main.ScreenToWorldPoint(mousePos);
-            _onStartDrag.Invoke();
+            if (Input.GetMouseButtonDown(0))
+                _onStartDrag.Invoke();
             _pointer.SetActive(false);
             if (_once)
                 _hand.SetActive(true);

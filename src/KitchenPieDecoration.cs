@@ -11,7 +11,7 @@ public class KitchenPieDecoration : KitchenDragDropControl
 
     protected override bool PerformDrop(KitchenDragDropControl whereToDrop)
     {
-        if (whereToDrop == null || whereToDrop.DragDropType != KitchenDragDropType.Pie)
+        if (!IsUsed && (whereToDrop == null || whereToDrop.DragDropType != KitchenDragDropType.Pie))
         {
             KitchenManager.Instance.PlaySound("NegativeFeedback");
             // Drops that miss the pie destroy the dragged piece, since a fresh copy already sits
@@ -20,7 +20,7 @@ public class KitchenPieDecoration : KitchenDragDropControl
             return false;
         }
 
-        KitchenPie pie = (KitchenPie)whereToDrop;
+        KitchenPie pie = whereToDrop as KitchenPie;
 
         if (pie == null)
         {

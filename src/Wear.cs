@@ -100,7 +100,8 @@ public class Wear : MonoBehaviour, IEndDragHandler,IDragHandler, IPointerDownHan
 
         Index = _InitIndex;
 
-        if (OnRelease != null)
+        // A drag reports its release from OnEndDrag, and only when it misses the pile.
+        if (OnRelease != null && !eventData.dragging)
             OnRelease(this);
     }
     public void OnDrag(PointerEventData eventData)
@@ -151,6 +152,8 @@ public class Wear : MonoBehaviour, IEndDragHandler,IDragHandler, IPointerDownHan
     {
         transform.SetAsLastSibling();
         pos.z = transform.position.z;  
+        // A new move replaces one still running, so only the latest move ends and reports.
+        StopAllCoroutines();
         StartCoroutine(_MoveTo(pos, GameManager.Instance.WearMovementSpeed));
     }
     public void Activate()

@@ -261,5 +261,10 @@ namespace UnityEngine
         {
             return Engine.StartCoroutine(this, routine);
         }
+
+        public void StopAllCoroutines()
+        {
+            Engine.StopCoroutines(this);
+        }
     }
 }

@@ -27,12 +27,20 @@ namespace UnityEngine
         static bool down;
         static bool released;
         static bool upThisFrame;
+        static bool pressed;
+        static bool downThisFrame;
 
         public static Vector3 mousePosition { get; set; }
 
         public static bool GetMouseButton(int button)
         {
             return button == 0 && down;
+        }
+
+        /// <summary>True only in the frame after the press.</summary>
+        public static bool GetMouseButtonDown(int button)
+        {
+            return button == 0 && downThisFrame;
         }
 
         /// <summary>True only in the frame after the release.</summary>
@@ -43,7 +51,7 @@ namespace UnityEngine
 
         public static void Press()
         {
-            down = true;
+            down = pressed = true;
         }
 
         public static void Release()
@@ -55,12 +63,13 @@ namespace UnityEngine
         internal static void BeginFrame()
         {
             upThisFrame = released;
-            released = false;
+            downThisFrame = pressed;
+            released = pressed = false;
         }
 
         internal static void Reset()
         {
-            down = released = upThisFrame = false;
+            down = released = upThisFrame = pressed = downThisFrame = false;
             mousePosition = new Vector3();
         }
     }

@@ -54,6 +54,7 @@ namespace UnityEngine.EventSystems
         public Vector2 position;
         public GameObject pointerDrag;
         public Camera pressEventCamera;
+        public bool dragging;
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
