@@ -30,12 +30,12 @@ public class Washer : MonoBehaviour
     public System.Action OnCompleteColored;
     public System.Action OnFailure;
     public AudioClip WorkSound;
-    public bool buse;
+    public bool busy;
     /// <summary>
     /// True while the power button colour should cycle in Update; set when a bottle finishes
     /// pouring and cleared when washing starts.
     /// </summary>
-    private bool pwrButton;
+    private bool animatePowerButton;
     private Bottle needed;
     private Wear prepared;
     private bool whiteWashed;
@@ -87,10 +87,10 @@ public class Washer : MonoBehaviour
 
     public void Wash(float time)
     {
-        // Clears buse so Wear drags are accepted again while the machine runs.
-        buse = false;
+        // Clears busy so Wear drags are accepted again while the machine runs.
+        busy = false;
         PowerButton.interactable = false;
-        pwrButton = false;
+        animatePowerButton = false;
         StartCoroutine(WasherTimer(time));
     }
 
@@ -168,7 +168,7 @@ public class Washer : MonoBehaviour
         isOpened = false;
         isContOpened = false;
         PowerButton.interactable = false;
-        pwrButton = false;
+        animatePowerButton = false;
 
         // Bottles stay unusable until LoadDirtyWear activates them.
         White.Deactivate();
@@ -181,7 +181,7 @@ public class Washer : MonoBehaviour
         Colored.OnReady += OnBottleReady;
         Colored.OnPickup += OnBottlePickedup;
 
-        buse = false;
+        busy = false;
         curTime = chColor;
     }
 
@@ -209,7 +209,7 @@ public class Washer : MonoBehaviour
         CloseDoor();
         OpenCont();
         // Blocks Wear pointer and drag input until Wash clears it.
-        buse = true;
+        busy = true;
     }
 
     public void LoadCont(Bottle bottle)
@@ -218,21 +218,21 @@ public class Washer : MonoBehaviour
         if (needed.Equals(bottle))
         {
             PowerButton.interactable = true;
-            pwrButton = true;
+            animatePowerButton = true;
         }
     }
 
     public void ActivateWasher()
     {
-        // buse is cleared twice; the second assignment changes nothing.
-        buse = false;
+        // busy is cleared twice; the second assignment changes nothing.
+        busy = false;
         GetComponent<Animation>().clip = Activate;
         GetComponent<Animation>().Play();
         gameObject.SetActive(true);
         whiteWashed = false;
         coloredWashed = false;
         failure = false;
-        buse = false;
+        busy = false;
     }
 
     /// <summary>
@@ -248,7 +248,7 @@ public class Washer : MonoBehaviour
         _whiteHand.HideHand();
         _colouredHand.HideHand();
         bottle.Return();
-        pwrButton = true;
+        animatePowerButton = true;
     }
 
     void OnBottleReady(Bottle bottle)
@@ -287,7 +287,7 @@ public class Washer : MonoBehaviour
 
     void Update()
     {
-        if (pwrButton)
+        if (animatePowerButton)
         {
             curTime -= Time.deltaTime;
             // Steps to the next colour every chColor seconds, wrapping to index 0 at the array

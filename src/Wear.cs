@@ -14,7 +14,7 @@ public class Wear : MonoBehaviour, IEndDragHandler,IDragHandler, IPointerDownHan
 {  
     private Vector2 _InitPos;
     private int _InitIndex;
-    private bool _Interactibe;
+    private bool _Interactive;
    
     public System.Action OnTransfered;
     public Pointer _hand;
@@ -39,7 +39,7 @@ public class Wear : MonoBehaviour, IEndDragHandler,IDragHandler, IPointerDownHan
         // Sibling index saved so the item returns to its draw order after being raised to the top
         // while dragged.
         _InitIndex = Index;
-        _Interactibe = true;
+        _Interactive = true;
         
         if(TargetObject)
         TargetObject.gameObject.SetActive(false);
@@ -47,7 +47,7 @@ public class Wear : MonoBehaviour, IEndDragHandler,IDragHandler, IPointerDownHan
     }
     public void OnEndDrag(PointerEventData eventData)
     {
-        if (!_Interactibe)
+        if (!_Interactive)
             return;
 
         if (TargetPile == null)
@@ -70,7 +70,7 @@ public class Wear : MonoBehaviour, IEndDragHandler,IDragHandler, IPointerDownHan
     public void OnPointerDown(PointerEventData eventData)
     {
         // Input is ignored while the washer is loaded and waiting for detergent.
-        if (!_Interactibe || GameManager.Instance.mWasher.buse) 
+        if (!_Interactive || GameManager.Instance.mWasher.busy) 
             return;
 
         if (_hand != null)
@@ -95,7 +95,7 @@ public class Wear : MonoBehaviour, IEndDragHandler,IDragHandler, IPointerDownHan
         if (_pulse != null)
             _pulse.SetBool("Pulse", false);
 
-        if (!_Interactibe || GameManager.Instance.mWasher.buse)
+        if (!_Interactive || GameManager.Instance.mWasher.busy)
             return;
 
         Index = _InitIndex;
@@ -106,7 +106,7 @@ public class Wear : MonoBehaviour, IEndDragHandler,IDragHandler, IPointerDownHan
     }
     public void OnDrag(PointerEventData eventData)
     {
-        if (!_Interactibe || GameManager.Instance.mWasher.buse)
+        if (!_Interactive || GameManager.Instance.mWasher.busy)
             return;
 
         Vector3 newPos = eventData.pressEventCamera.ScreenToWorldPoint(eventData.position);
@@ -114,7 +114,7 @@ public class Wear : MonoBehaviour, IEndDragHandler,IDragHandler, IPointerDownHan
     }
     public void ReturnToOrigin()
     {
-         MoveTo((Vector3)_InitPos);
+         MoveTo(_InitPos);
     }
     void TransferToTarget()
     {
@@ -135,17 +135,17 @@ public class Wear : MonoBehaviour, IEndDragHandler,IDragHandler, IPointerDownHan
         TargetObject.gameObject.SetActive(true);
         gameObject.SetActive(false);
         // Reset while inactive so the item sits at its start if re-enabled.
-        transform.position = (Vector3)_InitPos;
+        transform.position = _InitPos;
 
         if (OnDone != null)
             OnDone(this);
     }
     public void Done()
     {
-        if (!_Interactibe)
+        if (!_Interactive)
             return;
 
-        _Interactibe = false;
+        _Interactive = false;
         TransferToTarget();
     }
     public void MoveTo(Vector3 pos)
@@ -158,11 +158,11 @@ public class Wear : MonoBehaviour, IEndDragHandler,IDragHandler, IPointerDownHan
     }
     public void Activate()
     {
-        _Interactibe = true;
+        _Interactive = true;
     }
     public void Deactivate()
     {
-        _Interactibe = false;
+        _Interactive = false;
     }
     IEnumerator _MoveTo(Vector3 pos, float speed)
     {

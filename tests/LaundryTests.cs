@@ -117,7 +117,7 @@ public class LaundryTests : SceneTest
         Assert.False(coloredWear.gameObject.activeSelf);
         Assert.True(washer.DirtyColored.activeSelf);
         Assert.Contains(AudioSource.Played[^2], "c3 c4 c5 c6 c7 c8 c20".Split(' '));
-        Assert.True(washer.buse);
+        Assert.True(washer.busy);
     }
 
     [Fact]
