@@ -23,14 +23,14 @@ public class KitchenPie : KitchenDragDropControl
 
 
         Decorations.Add(decoration);
-        // Reparenting is what RemoveDecoraction's caller relies on to find this pie via
+        // Reparenting is what RemoveDecoration's caller relies on to find this pie via
         // transform.parent.
         decoration.transform.SetParent(transform);
 
         return true;
     }
 
-    public bool RemoveDecoraction(KitchenPieDecoration decoration)
+    public bool RemoveDecoration(KitchenPieDecoration decoration)
     {
         if (decoration == null)
         {

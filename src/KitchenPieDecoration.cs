@@ -27,7 +27,7 @@ public class KitchenPieDecoration : KitchenDragDropControl
             KitchenManager.Instance.PlaySound("NegativeFeedback");
             if (IsUsed)
             {
-                gameObject.transform.parent.gameObject.GetComponent<KitchenPie>().RemoveDecoraction(this);
+                gameObject.transform.parent.gameObject.GetComponent<KitchenPie>().RemoveDecoration(this);
             }
             Destroy(gameObject);
             return IsUsed;
