@@ -22,9 +22,9 @@ public class AllStartPoints : MonoBehaviour
         // scene as free.
         startPoint = FindObjectsOfType<StartPoint>();
 
-        foreach (StartPoint spoints in startPoint)
+        foreach (StartPoint point in startPoint)
         {
-            spoints.empty = true; 
+            point.empty = true; 
         }
         
     }

@@ -8,7 +8,7 @@ public class LevelSelection : MonoBehaviour
     public GameObject HouseAd;
     public GameObject[] buttonGame;
     public string LoadingScene = "Loading";
-    private WelbeVel.HouseAds.Api.SwitchScene _switchScene;
+    private SwitchScene _switchScene;
 
 
     /// <summary>
